@@ -91,9 +91,7 @@ public class GlobalRodCreate: MonoBehaviour
 
             // ZoneLeth is set in Start, so Start must run before this.
             int rand = Random.Range(2, ZoneLeth); 
-            NextZone = Zona[rand];
-
-            Instantiate(NextZone);
+            NextZone = Instantiate(Zona[rand]);
             NextZone.transform.position = new Vector3(NextZone.transform.position.x + CurrentZone.transform.lossyScale.x, 0, 0);
             PreviosZone = CurrentZone;
         }

@@ -119,10 +119,10 @@ public class Portal : MonoBehaviour
 
             if (Social.localUser.authenticated)
             {
-                LeaderboardScoreData lbsd = new LeaderboardScoreData("YOUR_LEADERBOARD_ID");
+                LeaderboardScoreData lbsd = new LeaderboardScoreData(GPGSIds.leaderboard_best_players);
                 long bestScore = lbsd.PlayerScore != null ? lbsd.PlayerScore.value : 0;
                 long score2 = bestScore+(long)scoreBoard;
-                Social.ReportScore(score2, "YOUR_LEADERBOARD_ID", (bool success) =>
+                Social.ReportScore(score2, GPGSIds.leaderboard_best_players, (bool success) =>
                 {
                     print("Счет добавлен на сервер");
                 });

@@ -157,7 +157,7 @@ public class Rewinding : MonoBehaviour
     // Запускаем перемотку
     public void StartRewind()
     {
-        string id = "ACHIEVEMENT_TIME_SHIFT_ID";
+        string id = GPGSIds.achievement_time_shift;
         WinLoseScript.GetTheAchiv(id);
         if (HasRB == true)
         {

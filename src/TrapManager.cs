@@ -48,6 +48,7 @@ public class TrapManager : MonoBehaviour {
 
     void WoodAttack()
     {
+        GameObject.Find("wlManger").GetComponent<WinLoseManager>().LoseEvent();
     }
 
     // Use this for initialization

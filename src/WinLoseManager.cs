@@ -216,7 +216,7 @@ public class WinLoseManager : MonoBehaviour {
 
     public void LoseEvent()
     {
-        // Freezes scaled time and physics. ResumeButton and the win menu buttons set it back to 1.
+        // Freezes scaled time and physics. ResumeButton, LoseNextLevelButton and the win menu buttons set it back to 1.
         Time.timeScale = 0;
 
         MenuShow(false);
@@ -237,6 +237,7 @@ public class WinLoseManager : MonoBehaviour {
     public void LoseNextLevelButton()
     {
         Debug.Log("Try to load nextLevel " + nextLevel + " - " + (Application.loadedLevel + 1));
+        Time.timeScale = 1;
         Application.LoadLevel(Application.loadedLevel + 1);
     }
 
