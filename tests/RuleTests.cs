@@ -62,9 +62,9 @@ public class RuleTests : GameTest
         PlayerPrefs.SetInt("ADcount", stored);
         Do("click Play", "click 1", "touch Portal");
         if (!ready) Advertisement.Show();
-        int adsBefore = log.ToString().Split("Ad shown").Length;
+        log.GetStringBuilder().Clear();
         Do("click Next");
-        Assert.Equal(shown, log.ToString().Split("Ad shown").Length > adsBefore);
+        Assert.Equal(shown, log.ToString().Contains("Ad shown"));
         Assert.Equal(after, PlayerPrefs.GetInt("ADcount"));
         Assert.Equal(2, Application.loadedLevel);
     }
