@@ -46,20 +46,23 @@ public class GlobalRodCreate: MonoBehaviour
             {
                 if (Random.Range(0, 2) == 1)
                 {
-                    NextZone.transform.Rotate(NextZone.transform.rotation.x, 90, NextZone.transform.rotation.z);
+                    NextZone.transform.Rotate(0, 90, 0);
                     NextZone.transform.position = new Vector3(NextZone.transform.position.x - 5, NextZone.transform.position.y - 0.01f, NextZone.transform.position.z + 3);
                 }
                 else
                 {
-                    NextZone.transform.Rotate(NextZone.transform.rotation.x, -90, NextZone.transform.rotation.z);
+                    NextZone.transform.Rotate(0, -90, 0);
                     NextZone.transform.position = new Vector3(NextZone.transform.position.x  - 5, NextZone.transform.position.y - 0.01f , NextZone.transform.position.z - 3);
                 }
                 rotate = false;
                 prevoisrotated = true;
             }
+            else
+            {
+                prevoisrotated = false;
+            }
 
             CurrentZone = NextZone;
-            prevoisrotated = false;
             // The end portal (index 1) goes only on the last pass. With ZonesCount 0, none is
             // placed.
             if(i == ZonesCount - 1)

@@ -14,9 +14,9 @@ public class MovingFloorSound : MonoBehaviour
     void Update()
     {
         // Unity's == on Vector3 and Quaternion ignores tiny differences.
-        if (!audio.isPlaying | PreivousPosition != transform.position || rotation != transform.rotation)
+        if (PreivousPosition != transform.position || rotation != transform.rotation)
         {
-            audio.Play();
+            if (!audio.isPlaying) audio.Play();
         }
         else
         {

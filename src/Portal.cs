@@ -119,12 +119,14 @@ public class Portal : MonoBehaviour
 
             if (Social.localUser.authenticated)
             {
-                LeaderboardScoreData lbsd = new LeaderboardScoreData(GPGSIds.leaderboard_best_players);
-                long bestScore = lbsd.PlayerScore != null ? lbsd.PlayerScore.value : 0;
-                long score2 = bestScore+(long)scoreBoard;
-                Social.ReportScore(score2, GPGSIds.leaderboard_best_players, (bool success) =>
+                GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(GPGSIds.leaderboard_best_players, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData lbsd) =>
                 {
-                    print("Счет добавлен на сервер");
+                    long bestScore = lbsd.PlayerScore != null ? lbsd.PlayerScore.value : 0;
+                    long score2 = bestScore+(long)scoreBoard;
+                    Social.ReportScore(score2, GPGSIds.leaderboard_best_players, (bool success) =>
+                    {
+                        print("Счет добавлен на сервер");
+                    });
                 });
             }
 

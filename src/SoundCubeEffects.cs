@@ -49,8 +49,8 @@ public class SoundCubeEffects : MonoBehaviour {
             }
 
 
-            //если нужно обрабатывать сбивания игрока, или игрок сбит, или звук не играет, или объект без тега MutePlayerFX
-            if ((DetectWals != true) | (detectedDrop == true) | (audioHit.isPlaying != true) | (collision.gameObject.CompareTag("MutePlayerFX") != true))
+            //если нужно обрабатывать сбивания игрока, и при этом игрок сбит, или звук не играет, или объект без тега MutePlayerFX
+            if ((DetectWals != true) & ((detectedDrop == true) | (audioHit.isPlaying != true) | (collision.gameObject.CompareTag("MutePlayerFX") != true)))
             {
                 //проигрывается второй звук (файл)   
                 audioHit.clip = HitFloor;//указываем файл для проигрывания

@@ -8,9 +8,9 @@ public class ZoneDetector : MonoBehaviour {
     void OnCollisionExit(Collision collision) 
     {
         Debug.Log("Задетектил вход в Collisison");
-        // Reacts when contact ends with an object whose parent is tagged Player. The touching
-        // object must have a parent, because transform.parent is null for a root object.
-        if (collision.gameObject.transform.parent.tag == "Player")
+        // Reacts when contact ends with an object whose parent is tagged Player. A root object
+        // has no parent and is passed over.
+        if (collision.gameObject.transform.parent != null && collision.gameObject.transform.parent.tag == "Player")
         {
             Debug.Log("Задетектил вход в условие Collisison");
             print("1.1 Задетектил вход");

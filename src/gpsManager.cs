@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class gpsManager : MonoBehaviour
 {
-    static MenuManager _instance;
+    static gpsManager _instance;
 
     const string atchiveTimeShift = "ACHIEVEMENT_TIME_SHIFT_ID";//Достижение "А следующий раз мотать не надо" - что-то сделал а потом перемотал
     const string atchiveFirstOne = "ACHIEVEMENT_FIRST_ONE_ID";//Достижени "Первый есть": пройти первый уровень
@@ -19,13 +19,13 @@ public class gpsManager : MonoBehaviour
 
 
 
-    public static MenuManager Instance
+    public static gpsManager Instance
     {
         get
         {
             if (_instance == null)
             {
-                _instance = FindObjectOfType<MenuManager>();
+                _instance = FindObjectOfType<gpsManager>();
             }
             return _instance;
         }

@@ -1,5 +1,6 @@
-// Stand-in for the Play Games plug-in (GooglePlayGames): it works on the sign-in that UnityEngine.Social stands in
-// for. No scores are loaded from any server.
+// Stand-in for the Play Games plug-in (GooglePlayGames): it works on the sign-in and the scores that UnityEngine.Social
+// stands in for. No scores are loaded from any server.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -17,6 +18,13 @@ namespace GooglePlayGames
 
         public void SignOut() => Social.user.authenticated = false;
 
+        // Answers with the player's score on that board, if any.
+        public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
+            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) => callback(new LeaderboardScoreData(leaderboardId)
+        {
+            PlayerScore = Social.scores.TryGetValue(leaderboardId, out long value) ? new Score(value) : null
+        });
+
         public void ShowLeaderboardUI(string leaderboardId) =>
             Debug.Log("Leaderboard " + leaderboardId + ": " + Social.scores.GetValueOrDefault(leaderboardId));
     }
@@ -32,10 +40,23 @@ namespace GooglePlayGames.BasicApi
         }
     }
 
+    public enum LeaderboardStart { PlayerCentered }
+
+    public enum LeaderboardCollection { Public }
+
+    public enum LeaderboardTimeSpan { AllTime }
+
     public class LeaderboardScoreData
     {
         public LeaderboardScoreData(string leaderboardId) { }
 
-        public IScore PlayerScore => null;
+        public IScore PlayerScore { get; internal set; }
+    }
+
+    class Score : IScore
+    {
+        public Score(long value) => this.value = value;
+
+        public long value { get; }
     }
 }

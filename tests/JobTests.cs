@@ -134,6 +134,8 @@ public class JobTests : GameTest
         Assert.Equal((long)scoreBoard, Social.scores[GPGSIds.leaderboard_best_players]);
         Assert.Contains(GPGSIds.achievement_got_3, Social.achievements.Keys);
         Assert.NotEqual(Quaternion.identity, Find("Main Camera").transform.rotation);
+        Do("click Restart", "touch Portal");
+        Assert.Equal((long)(scoreBoard + Get<Portal>("Portal").scoreBoard), Social.scores[GPGSIds.leaderboard_best_players]);
     }
 
     [Fact]
@@ -210,12 +212,22 @@ public class JobTests : GameTest
         Assert.Equal(6, zones.Length);
         Assert.All(zones.Skip(3), z => Assert.True(z.transform.position.x > 0));
         Assert.All(Get<GlobalRodCreate>("Track").Zona, z => Assert.Equal(new Vector3(0, 0, 0), z.transform.position));
+
+        // Without the chance, a zone turns only after one that did not; a turn lowers it by 0.01.
+        Get<GlobalRodCreate>("Track").ChanseToRotate = 0;
+        Do("send Track Start");
+        float[] y = new[] { 0f }.Concat(GameObject.FindObjectsOfType<ZoneDetector>().Skip(6).Select(z => z.transform.position.y)).ToArray();
+        Assert.Contains(false, y.Skip(1).Select((height, i) => height < y[i]));
     }
 
     [Fact]
     public void ZoneNoticesThePlayerLeaving()
     {
-        Do("click Play", "click 1", "leave Zone");
+        Do("click Play", "click 1");
+        Find("Zone").SendMessage("OnCollisionExit", new Collision(Find("Crate")));
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.True(Get<ZoneDetector>("Zone").created);
+        Do("leave Zone");
         Assert.False(Get<ZoneDetector>("Zone").created);
     }
 
@@ -227,14 +239,19 @@ public class JobTests : GameTest
         Assert.True(audio.isPlaying);
         Assert.Equal("HitWall", audio.clip.name);
         Assert.InRange(audio.pitch, 0.5f, 1f);
+        Find("MovingFloor").AddComponent<Collider>().isTrigger = true;
+        Do("touch MovingFloor");
+        Assert.Equal("HitWall", audio.clip.name);
     }
 
     [Fact]
     public void MovingFloorPlaysWhileItMoves()
     {
-        Do("click Play", "click 1");
+        Do("click Play", "click 1", "wait 0.02");
         AudioSource audio = Get<AudioSource>("MovingFloor");
-        if (!audio.isPlaying) Do("wait 0.02");
+        Assert.False(audio.isPlaying);
+        Do("wait 0.02");
+        Assert.False(audio.isPlaying);
         Find("MovingFloor").transform.position = new Vector3(0, 1, 0);
         Do("wait 0.02");
         Assert.True(audio.isPlaying);
