@@ -144,12 +144,9 @@ public class Portal : MonoBehaviour
 
     void WinStatement(int _score, float timeResult, float _scoreBoard)
     {
-        int score_ = _score;
-        float scoreBoard_ = _scoreBoard;
-       
         //сохраняем переданный счет
         WinLoseManager WLScript = WLobj.GetComponent<WinLoseManager>();//получить компонент
-        WLScript.WinEvent(score_, timeResult, scoreBoard_);//отправить его на обработку
+        WLScript.WinEvent(_score, timeResult, _scoreBoard);//отправить его на обработку
 
     }
     
