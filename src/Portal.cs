@@ -122,8 +122,8 @@ public class Portal : MonoBehaviour
                 GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(GPGSIds.leaderboard_best_players, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData lbsd) =>
                 {
                     long bestScore = lbsd.PlayerScore != null ? lbsd.PlayerScore.value : 0;
-                    long score2 = bestScore+(long)scoreBoard;
-                    Social.ReportScore(score2, GPGSIds.leaderboard_best_players, (bool success) =>
+                    long totalScore = bestScore+(long)scoreBoard;
+                    Social.ReportScore(totalScore, GPGSIds.leaderboard_best_players, (bool success) =>
                     {
                         print("Счет добавлен на сервер");
                     });
