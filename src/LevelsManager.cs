@@ -31,7 +31,7 @@ public class LevelsManager : MonoBehaviour
     {
         foreach (level s in Level_List)
         {
-            GameObject go = Instantiate(goButton) as GameObject;
+            GameObject go = Instantiate(goButton);
             LevelButton buttonSettings = go.GetComponent<LevelButton>();
             buttonSettings.LevelText.text = s.leveltext;
 
