@@ -66,8 +66,7 @@ public class SoundCubeEffects : MonoBehaviour {
 
     public float PitchRandomizer(float pitchA, float pitchB)//рандомизатор питчей (тональности) при звуках отбития, рандом идет от А до В.
     {
-        float PitchF = Random.RandomRange(pitchA, pitchB);
-        return PitchF;
+        return Random.RandomRange(pitchA, pitchB);
     }
 
     void OnCollisionExit(Collision collision)//эта функция определяет сбивание
