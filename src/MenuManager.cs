@@ -114,24 +114,20 @@ public class MenuManager : MonoBehaviour
 
     public void sfxlvl(bool sfxlvl)
     {
-        int j = 1;
-
         if (sfxlvl == true)
         {
-            j = 1;
             // 0 dB is unattenuated and -80 dB is the mixer's floor. "sfxVol" and "playerVol" must
             // be exposed parameters on masterMixer.
             masterMixer.SetFloat("sfxVol", 0f);
             masterMixer.SetFloat("playerVol", -1f);
-            PlayerPrefs.SetInt("sfxVol", j);
+            PlayerPrefs.SetInt("sfxVol", 1);
             PlayerPrefs.Save();
         }
         else if (sfxlvl == false)
         {
-            j = 0;
             masterMixer.SetFloat("sfxVol", -80f);
             masterMixer.SetFloat("playerVol", -80f);
-            PlayerPrefs.SetInt("sfxVol", j);
+            PlayerPrefs.SetInt("sfxVol", 0);
             PlayerPrefs.Save();
         }
     }
