@@ -18,7 +18,7 @@ public class GlobalRodCreate: MonoBehaviour
         // Index 0 is the start portal. CurrentZone keeps the prefab, so the first zone is offset
         // from the prefab's transform, not from the spawned copy.
         CurrentZone = Zona[0];
-        GameObject fir = Instantiate(CurrentZone);
+        FirstZone = Instantiate(CurrentZone);
         ZoneLeth = Zona.Length;
 
         for (int i = 0; i < ZonesCount; ++i)
